@@ -1,0 +1,95 @@
+using System;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Sunny.UI;
+using static Obsalin.Gl;
+using Obsalin.OpensooqInternational;
+
+namespace Obsalin
+{
+    public partial class FrmOpensooqInternational : FrmWithCallBack
+    {
+        private async void BtnOtherOptions_Click(object sender, EventArgs e)
+        {
+            var filterUrls = Session.Cfg.FilterUrls;
+            using var frm = new FrmOpensooqInternationalSetting(Session);
+            frm.Render();
+            frm.ShowDialog();
+            if (frm.IsOK)
+            {
+                SaveSession(true);
+                if(filterUrls != Session.Cfg.FilterUrls)
+                {
+                    Driver?.DisposeAsync();
+                    Browser?.DisposeBrowser();
+                    SetupBrowser();
+                    await Browser.InitBrowser();
+                }
+            }
+        }
+
+        private async void BtnRefreshList_Click(object sender, EventArgs e)
+        {
+            await SetDataList(true);
+        }
+
+        private async void Category_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            var currentStep = 0;
+            try
+            {
+                currentStep++;
+                Session.Category = Category.Text;
+                Session.Country = Country.Text;
+                currentStep++;
+                var categoryId = GetCategoryId(Session.Category);
+                var countryId = GetCountryId(Session.Country);
+                var country1 = countryId.SplitFirst("?");
+                currentStep = 3;
+                var url = $"{country1}{UrlUtama}/sections/{categoryId}";
+                currentStep = 4;
+                if (this.Browser != null)
+                {
+                    this.Browser.WebView.Stop();
+                    await this.Browser.NavigateAndWaitAsync(url, 30000);
+                }
+            }
+            catch (Exception ex)
+            {
+                AddLog($"{currentStep}:{ex.Message}", $"", true);
+            }
+        }
+        private async void Country_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            var currentStep = 0;
+            try
+            {
+                currentStep++;
+                Session.Category = Category.Text;
+                Session.Country = Country.Text;
+                currentStep++;
+                var categoryId = GetCategoryId(Session.Category);
+                var countryId = GetCountryId(Session.Country);
+                var country1 = countryId.SplitFirst("?");
+                var countryQuery = GetCountryId(Session.Country);
+                var billingCode = countryQuery.SplitLast("billing_country_cd=", false);
+                countryQuery = StringHelper.GetBetween(countryQuery, "billing_country_cd=", "&");
+                Session.Cfg.PhoneFormat = countryQuery;
+                Session.Cfg.FilterPhoneInitial = billingCode;
+                currentStep = 3;
+                var url = $"{country1}{UrlUtama}/sections/{categoryId}";
+                currentStep = 4;
+                if (this.Browser != null)
+                {
+                    this.Browser.WebView.Stop();
+                    await this.Browser.NavigateAndWaitAsync(url, 30000);
+                }
+            }
+            catch (Exception ex)
+            {
+                AddLog($"{currentStep}:{ex.Message}", $"", true);
+            }
+        }
+    }
+}
