@@ -114,6 +114,25 @@ namespace Obsalin
 
             this.FilterUrls.Text = cfg.FilterUrls;
         }
+        /// <summary>On OK the edited fields go into the session's settings; an interval that is not a number keeps its value.</summary>
+        private void FrmOpensooqInternationalSetting_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!IsOK)
+                return;
+            var cfg = this.Session.Cfg;
+            cfg.Username = this.Username.Text;
+            cfg.Password = string.IsNullOrEmpty(this.Password.Text) ? "" : this.Password.Text.EncryptRSA(global::Module1.SERT("盳矼矸盻", 1543859540));
+            cfg.IntervalListMin = ToNumber(this.IntervalListMin.Text, cfg.IntervalListMin);
+            cfg.IntervalListMax = ToNumber(this.IntervalListMax.Text, cfg.IntervalListMax);
+            cfg.IntervalNextPageMin = ToNumber(this.IntervalNextPageMin.Text, cfg.IntervalNextPageMin);
+            cfg.IntervalNextPageMax = ToNumber(this.IntervalNextPageMax.Text, cfg.IntervalNextPageMax);
+            cfg.IntervalDetailMin = ToNumber(this.IntervalDetailMin.Text, cfg.IntervalDetailMin);
+            cfg.IntervalDetailMax = ToNumber(this.IntervalDetailMax.Text, cfg.IntervalDetailMax);
+            cfg.FilterUrls = this.FilterUrls.Text;
+        }
+
+        private static int ToNumber(string text, int value) => StringHelper.IsNumber(text) ? Convert.ToInt32(text) : value;
+
         public void TranslateForm()
         {
             var T = BaseConfig<CT>.Current;

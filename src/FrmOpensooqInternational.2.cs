@@ -11,22 +11,27 @@ namespace Obsalin
             BtnContinue.Visible = false;
             if (Session.LastProcess == global::Module1.SERT("", 1230703639))
             {
-                Category.Enabled = false;
-                Country.Enabled = false;
-                LimitResults.Enabled = false;
-                SaveToList.Enabled = false;
-                BtnOtherOptions.Enabled = false;
-                BtnActions.Enabled = false;
-                Progres.Visible = true;
-                BtnExportToExcel.Visible = false;
-                Session.IsProcessing = true;
-                Session.IsStopScroll = true;
-                BtnProses.Text = BaseConfig<CT>.Current.Stop;
-                BtnProses.Enabled = true;
-                timerSaveSetting.Enabled = true;
-                timerSaveToDb.Enabled = true;
+                SetProcessing();
                 GetDetail();
             }
+        }
+
+        private void SetProcessing()
+        {
+            Category.Enabled = false;
+            Country.Enabled = false;
+            LimitResults.Enabled = false;
+            SaveToList.Enabled = false;
+            BtnOtherOptions.Enabled = false;
+            BtnActions.Enabled = false;
+            Progres.Visible = true;
+            BtnExportToExcel.Visible = false;
+            Session.IsProcessing = true;
+            Session.IsStopScroll = true;
+            BtnProses.Text = BaseConfig<CT>.Current.Stop;
+            BtnProses.Enabled = true;
+            timerSaveSetting.Enabled = true;
+            timerSaveToDb.Enabled = true;
         }
 
         private void StopWaiting()

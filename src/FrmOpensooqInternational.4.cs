@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Sunny.UI;
-using static Obsalin.Gl;
-using Obsalin.OpensooqInternational;
 
 namespace Obsalin
 {

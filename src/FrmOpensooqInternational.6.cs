@@ -4,11 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.Core;
 using Obsalin;
-using Serenity;
-using Serenity.Dom;
-using Serenity.Obsalin;
-using Serenity.Remotes.Content;
-using SunnyUI;
 using Keys = System.Windows.Forms.Keys;
 
 namespace Obsalin
@@ -24,6 +19,7 @@ namespace Obsalin
 
             await Values.ProcInvokeToTask(ev =>
             {
+                this.SaveToList.Nodes.Clear();
                 foreach (var item in Values.Data)
                 {
                     string ProName = item.ProName_;
@@ -35,10 +31,7 @@ namespace Obsalin
 
                     tn.Text = $"({item.CountryName_})  {ProName}";
 
-                    if (this.chkSelect.Checked)
-                        tn.Checked = true;
-
-                    this.treeMsgs.Nodes.Add(tn);
+                    this.SaveToList.Nodes.Add(tn);
                 }
             });
         }

@@ -1,7 +1,5 @@
 using AngleSharp.Html.Dom;
 using Newtonsoft.Json.Linq;
-using Obsalin.Enums;
-using Obsalin.Publish;
 using System.ComponentModel;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
@@ -53,6 +51,50 @@ namespace Obsalin
                 Id = Module1.SERT("", 2110948157);
             else if (Category == Module1.SERT("ରଓଌ\u0B11ଗଐୃ\u0B45ୃଥଊଗ\u0B0Dଆଐଐ", 873139043))
                 Id = Module1.SERT("", 1510718744);
+
+            return Id;
+        }
+
+        /// <summary>The country site's address, then ?billing_country_cd= and its calling code, then &amp;.</summary>
+        private string GetCountryId(string Country)
+        {
+            string Id = "";
+            if (Country == "Jordan")
+                Id = "https://jo.opensooq.com?billing_country_cd=962&";
+            else if (Country == "Saudi Arabia")
+                Id = "https://sa.opensooq.com?billing_country_cd=966&";
+            else if (Country == "United Arab Emirates")
+                Id = "https://ae.opensooq.com?billing_country_cd=971&";
+            else if (Country == "Kuwait")
+                Id = "https://kw.opensooq.com?billing_country_cd=965&";
+            else if (Country == "Qatar")
+                Id = "https://qa.opensooq.com?billing_country_cd=974&";
+            else if (Country == "Bahrain")
+                Id = "https://bh.opensooq.com?billing_country_cd=973&";
+            else if (Country == "Oman")
+                Id = "https://om.opensooq.com?billing_country_cd=968&";
+            else if (Country == "Egypt")
+                Id = "https://eg.opensooq.com?billing_country_cd=20&";
+            else if (Country == "Iraq")
+                Id = "https://iq.opensooq.com?billing_country_cd=964&";
+            else if (Country == "Lebanon")
+                Id = "https://lb.opensooq.com?billing_country_cd=961&";
+            else if (Country == "Palestine")
+                Id = "https://ps.opensooq.com?billing_country_cd=970&";
+            else if (Country == "Libya")
+                Id = "https://ly.opensooq.com?billing_country_cd=218&";
+            else if (Country == "Yemen")
+                Id = "https://ye.opensooq.com?billing_country_cd=967&";
+            else if (Country == "Sudan")
+                Id = "https://sd.opensooq.com?billing_country_cd=249&";
+            else if (Country == "Morocco")
+                Id = "https://ma.opensooq.com?billing_country_cd=212&";
+            else if (Country == "Algeria")
+                Id = "https://dz.opensooq.com?billing_country_cd=213&";
+            else if (Country == "Tunisia")
+                Id = "https://tn.opensooq.com?billing_country_cd=216&";
+            else if (Country == "Syria")
+                Id = "https://sy.opensooq.com?billing_country_cd=963&";
 
             return Id;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using WebView2.DevTools.Dom;
@@ -184,6 +185,7 @@ namespace Obsalin
 		}
 		private void StopScrape() => Invoke(new Action(() => {
 			timerSaveToDb.Enabled = Session.IsProcessing = false;
+			StopProcess();
 		}));
 		public void Stop ()
 		{
@@ -194,5 +196,153 @@ namespace Obsalin
 			Browser?.DisposeBrowser();
 		}
 		public void ResetCount() => CountNewMessage = 0;
+		private string SessionFile => $"{App.PathSessions}{Account.Code}_{Account.Id}.json";
+		private int WaitingSeconds;
+
+		private void InitForm(Account account, object frmMenu)
+		{
+			Account = account;
+			FrmMenu = frmMenu;
+			Session = File.Exists(SessionFile)
+				? JsonConvert.DeserializeObject<AppSession>(File.ReadAllText(SessionFile))
+				: new AppSession(ToolCode, ToolName, new AppSettings());
+			IsLastSessionNotCompleted = Session.Targets.Count > 0 || Session.Results.Count > 0;
+			Log = new AxLog { Dock = DockStyle.Fill };
+			Result = new AxScrape { Dock = DockStyle.Fill };
+			TabLogs.Controls.Add(Log);
+			TabResult.Controls.Add(Result);
+			Result.OpenUrl += OnResultOpenUrl;
+			timerSaveSetting.SynchronizingObject = timerSaveToDb.SynchronizingObject = this;
+			timerSaveSetting.Elapsed += (s, e) => SaveSession(false);
+			timerSaveToDb.Elapsed += OnTimerSaveToDb;
+			var T = BaseConfig<CT>.Current;
+			Text = ToolName;
+			TabProcess.Text = T.Process;
+			TabResult.Text = T.Results;
+			TabLogs.Text = T.Logs;
+			LblCountry.Text = T.Country;
+			LblCategory.Text = T.Category;
+			LblLimitResults.Text = T.LimitResults;
+			LblData.Text = T.Data;
+			LblSaveToList.Text = T.SaveToList;
+			LblOptions.Text = T.Options;
+			IsDebug.Text = T.IsDebug;
+			IsLoadImages.Text = T.IsLoadImages;
+			BtnProses.Text = T.Start;
+			BtnContinue.Text = T.Continue;
+			BtnOtherOptions.Text = T.Options;
+			BtnActions.Text = T.Actions;
+			BtnExportToExcel.Text = T.ExportToExcel;
+			MnClearCache.Text = T.ClearCache;
+			LimitResults.Text = Session.TargetLimit.ToString();
+			IsDebug.Checked = Session.IsDebug;
+			string country = Session.Country, category = Session.Category;
+			Category.SelectedIndex = Math.Max(0, Category.Items.IndexOf(category));
+			Country.SelectedIndex = Math.Max(0, Country.Items.IndexOf(country));
+			SetupBrowser();
+		}
+		/// <summary>
+		/// Writes the session with the shown results and logs; a failure is shown when the user
+		/// asked for the save (isShowError), else logged.
+		/// </summary>
+		private void SaveSession(bool isShowError)
+		{
+			try
+			{
+				Session.SetData(Result.Datas, Log.Datas);
+				Directory.CreateDirectory(App.PathSessions);
+				File.WriteAllText(SessionFile, JsonConvert.SerializeObject(Session));
+			}
+			catch (Exception ex)
+			{
+				if (isShowError)
+					ShowWarningDialog(ex.Message, true);
+				else
+					AddLog(ex.Message, "Error", true);
+			}
+		}
+		/// <summary>Shows the entry in the Logs tab, or else writes it to the host's debug log.</summary>
+		private void AddLog(string text, string kind, bool isShow)
+		{
+			if (isShow)
+				Log.AddData(new Log { Text = text, Kind = kind });
+			else
+				App.Debug(text, kind);
+		}
+		private async void OnBrowserReady()
+		{
+			bool isAsking = IsLastSessionNotCompleted;
+			ApplyFilterUrls();
+			PrepareSession();
+			if (!isAsking)
+				await Browser.InitDriver("");
+		}
+		private void OnDriverInitiated(WebView2DevToolsContext driver) => Driver = driver;
+		private void StartScrape()
+		{
+			if (!StringHelper.IsNumber(LimitResults.Text))
+				LimitResults.Text = Session.TargetLimit.ToString();
+			BtnContinue.Visible = false;
+			SetProcessing();
+			Session.IsStopScroll = false;
+			Session.Page = 1;
+			Session.ScrollKe = 1;
+			Session.Targets = new List<LeadTarget>();
+			ScrollAndNextPage();
+		}
+		private void TryContinue()
+		{
+			BtnContinue.Visible = false;
+			if (Session.LastProcess == Module1.SERT("ꜥ꜕꜄ꜙꜚꜚꜷꜘ꜒Ꜹ꜓꜎꜂Ꜧꜗ꜑꜓", 1814734710))
+			{
+				SetProcessing();
+				Session.IsStopScroll = false;
+				ScrollAndNextPage();
+			}
+			else if (Session.LastProcess == Module1.SERT("橎燿", 1015245566))
+			{
+				SetProcessing();
+				GetDetail();
+			}
+			else
+				ContinueLastProcess();
+		}
+		private void ShowWaiting(int seconds)
+		{
+			WaitingSeconds = seconds;
+			Waiting.Text = $"{seconds}s";
+			Waiting.Visible = true;
+			TimerWaiting.Start();
+		}
+		private void TryWaitingMessageSent()
+		{
+			WaitingSeconds--;
+			Waiting.Text = $"{WaitingSeconds}s";
+			if (WaitingSeconds <= 0)
+				StopWaiting();
+		}
+		/// <summary>Saves the results not saved yet to each list checked in SaveToList.</summary>
+		private void SaveToMyObsaLin()
+		{
+			var lists = SaveToList.Nodes.Cast<TreeNode>().Where(n => n.Checked).Select(n => (List)n.Tag).ToList();
+			var leads = Result.Datas.Where(x => x.Progres < 2 && (!Session.Cfg.IsSaveOnlyHasPhone || !string.IsNullOrEmpty(x.Phone))).ToList();
+			if (lists.Count == 0 || leads.Count == 0)
+				return;
+			Api.SaveLeads(lists, leads);
+			leads.ForEach(x => x.Progres = 2);
+		}
+		private async void BtnAddList_Click(object sender, EventArgs e)
+		{
+			await Api.AddList($"{Session.Category} {DateTime.Now:yyyy-MM-dd HH:mm}", Session.Country);
+			await SetDataList(true);
+		}
+		private async void MnClearCache_Click(object sender, EventArgs e)
+		{
+			Driver?.DisposeAsync();
+			Browser?.DisposeBrowser();
+			SetupBrowser();
+			Browser.Cfg.DeleteFolderBeforeStart = true;
+			await Browser.InitBrowser();
+		}
     }
 }

@@ -25,6 +25,8 @@ internal class Module1
 		return null;
 	}
 
+	public static string SERT(string text, int key) => DecodeString(text, key);
+
 	public static string XorEncrypt(string text, string key)
 	{
 		StringBuilder builder = new StringBuilder();

@@ -1,7 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Obsalin.Shared;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
 
@@ -206,6 +206,41 @@ namespace Obsalin
                 AddLog(string.Format("{0} : {1}", step, ex.Message), Module1.SERT("ﰘﰯﰯﰲﰯ", 2069691485), true);
                 StopScrape();
             }
+        }
+
+        /// <summary>
+        /// The listing items of the page shown; each one not collected before becomes a target,
+        /// up to the limit.
+        /// </summary>
+        private async Task<List<HtmlElement>> GetList()
+        {
+            var items = (await Driver.QuerySelectorAllAsync("ul.contact-info li.post-item a[href]")).ToList();
+            foreach (var item in items)
+            {
+                var url = new Uri(Browser.WebView.Source, await item.GetAttributeAsync("href")).ToString();
+                if (Session.Targets.Count >= Session.TargetLimit || Session.ListIds.Contains(url))
+                    continue;
+                Session.ListIds.Add(url);
+                Session.Targets.Add(new LeadTarget { Url = url, Name = await item.GetInnerTextAsync() });
+            }
+            return items;
+        }
+
+        /// <summary>Fills and sends the site's login form with the saved account; true when the form is gone.</summary>
+        private async Task<bool> AutoLogin()
+        {
+            if (string.IsNullOrEmpty(Session.Cfg.Username) || string.IsNullOrEmpty(Session.Cfg.Password))
+                return false;
+            var username = await Driver.FindElementSafe("form#login input[name=username]", true);
+            var password = await Driver.FindElementSafe("form#login input[name=password]", true);
+            var submit = await Driver.FindElementSafe("form#login [type=submit]", true);
+            if (username != null && password != null && submit != null)
+            {
+                await username.TypeAsync(Session.Cfg.Username);
+                await password.TypeAsync(Session.Cfg.Password.DecryptRSA(Module1.SERT("盳矼矸盻", 1543859540)));
+                await submit.ClickAsync();
+            }
+            return await Driver.FindElementSafe("form#login", true) == null;
         }
     }
 }
