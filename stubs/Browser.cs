@@ -39,7 +39,7 @@ namespace Obsalin
     public class WebView : UserControl
     {
         public static string SiteFolder => Environment.GetEnvironmentVariable("OBSALIN_SITE")
-            ?? Path.Combine(Path.GetDirectoryName(typeof(WebView).Assembly.Location), "site");
+            ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site");
         private readonly TextBox address = new TextBox { Dock = DockStyle.Top };
         private readonly TextBox text = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
         private Uri source;
