@@ -33,7 +33,7 @@ namespace Example
     {
         public static AppPlugin CreatePlugin(FrmMenu menu)
         {
-            var plugin = new AppPlugin(new Account { Id = "1", Code = "demo", Name = "Demo" }, menu);
+            var plugin = new AppPlugin(new Account { Id = "1", Code = "demo" }, menu);
             menu.Window = plugin.PluginForm();
             menu.Title = menu.Window.Text = plugin.Name();
             return plugin;

@@ -27,7 +27,6 @@ namespace Obsalin
     {
         public string Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
     }
 
     public class FrmWithCallBack : Sunny.UI.UIForm { }
@@ -35,13 +34,8 @@ namespace Obsalin
     /// <summary>The host's window around one plug-in's form.</summary>
     public class FrmTemplate : Form
     {
-        public readonly Account Account;
-        public readonly object FrmMenu;
-
         public FrmTemplate(Account account, object frmMenu, Form plugin)
         {
-            Account = account;
-            FrmMenu = frmMenu;
             Width = 1200;
             Height = 800;
             plugin.TopLevel = false;

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Sunny.UI
 {
-    public enum UIStyle { Blue, Green, Orange, Red, Gray }
+    public enum UIStyle { Blue, Orange }
 
     public class UISplitContainer : SplitContainer { }
     public class UITabControl : TabControl { }

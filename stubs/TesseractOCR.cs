@@ -11,8 +11,8 @@ using TesseractOCR.Enums;
 namespace TesseractOCR.Enums
 {
     public enum Language { }
-    public enum EngineMode { TesseractOnly = 0, LstmOnly = 1, TesseractAndLstm = 2, Default = 3 }
-    public enum PageSegMode { Auto = 3, SingleLine = 7 }
+    public enum EngineMode { Default = 3 }
+    public enum PageSegMode { Auto = 3 }
 }
 
 namespace TesseractOCR
