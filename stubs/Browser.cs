@@ -89,7 +89,6 @@ namespace Obsalin
     {
         public ObsalinBrowserConfig Cfg { get; }
         public WebView WebView { get; } = new WebView();
-        public WebView2DevToolsContext Driver { get; private set; }
         public event Action BrowserInitiated;
         public event Action BrowserReady;
         public event Action<WebView2DevToolsContext> DriverInitiated;
@@ -114,14 +113,10 @@ namespace Obsalin
                 await InitDriver("");
         }
 
-        /// <summary>Starts the page driver once; the argument is the browser's extra command line, which the stand-in has none of.</summary>
+        /// <summary>Starts the page driver; the argument is the browser's extra command line, which the stand-in has none of.</summary>
         public Task InitDriver(string arguments)
         {
-            if (Driver == null)
-            {
-                Driver = new WebView2DevToolsContext(WebView);
-                DriverInitiated?.Invoke(Driver);
-            }
+            DriverInitiated?.Invoke(new WebView2DevToolsContext(WebView));
             return Task.CompletedTask;
         }
 
