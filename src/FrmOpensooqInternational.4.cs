@@ -19,7 +19,7 @@ namespace Obsalin
                 SaveSession(true);
                 if(filterUrls != Session.Cfg.FilterUrls)
                 {
-                    Driver?.DisposeAsync();
+                    if (Driver != null) await Driver.DisposeAsync();
                     Browser?.DisposeBrowser();
                     SetupBrowser();
                     await Browser.InitBrowser();

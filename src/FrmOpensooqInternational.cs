@@ -136,12 +136,14 @@ namespace Obsalin
 				timerSaveToDb.Stop();
 				SaveToMyObsaLin();
 			}
-			catch
+			catch (Exception ex)
 			{
+				AddLog(ex.Message, "Error", true);
 			}
 			finally
 			{
-				timerSaveToDb.Start();
+				if (Session.IsProcessing)
+					timerSaveToDb.Start();
 			}
 		}
 		private void SetupBrowser()
@@ -338,7 +340,7 @@ namespace Obsalin
 		}
 		private async void MnClearCache_Click(object sender, EventArgs e)
 		{
-			Driver?.DisposeAsync();
+			if (Driver != null) await Driver.DisposeAsync();
 			Browser?.DisposeBrowser();
 			SetupBrowser();
 			Browser.Cfg.DeleteFolderBeforeStart = true;

@@ -37,9 +37,12 @@ namespace TesseractOCR
         }
     }
 
-    public class Page
+    public class Page : IDisposable
     {
         public string Text { get; internal set; }
+
+        /// <summary>The text is copied out at once, so a page holds nothing native here.</summary>
+        public void Dispose() { }
     }
 
     public class Engine : IDisposable
