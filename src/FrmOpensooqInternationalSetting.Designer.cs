@@ -59,7 +59,7 @@ namespace Obsalin
             this.FilterPhoneInitial.TextChanged += this.FilterPhoneInitial_TextChanged;
             this.IsSaveOnlyHasPhone.CheckedChanged += this.IsSaveOnlyHasPhone_CheckedChanged;
             this.BtnReset.Click += this.BtnReset_Click;
-            this.Load += this.FrmOpensooqGlobalSetting_Load;
+            this.Load += this.FrmOpensooqInternationalSetting_Load;
             this.FormClosing += this.FrmOpensooqInternationalSetting_FormClosing;
 
             this.ClientSize = new Size(480, 480);

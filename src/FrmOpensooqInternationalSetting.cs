@@ -67,7 +67,7 @@ namespace Obsalin
             if(this.SdhInit) this.SetFilterPhoneInitial();
         }
 
-        private void FrmOpensooqGlobalSetting_Load(object sender, EventArgs e)
+        private void FrmOpensooqInternationalSetting_Load(object sender, EventArgs e)
         {
             this.SetCfg(this.Session.Cfg);
             this.SdhInit = true;
