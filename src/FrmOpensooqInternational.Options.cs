@@ -43,9 +43,9 @@ namespace Obsalin
                 currentStep++;
                 var categoryId = GetCategoryId(Session.Category);
                 var countryId = GetCountryId(Session.Country);
-                var country1 = countryId.SplitFirst("?");
+                var countryUrl = countryId.SplitFirst("?");
                 currentStep = 3;
-                var url = $"{country1}{UrlUtama}/sections/{categoryId}";
+                var url = $"{countryUrl}{UrlUtama}/sections/{categoryId}";
                 currentStep = 4;
                 if (this.Browser != null)
                 {
@@ -69,14 +69,12 @@ namespace Obsalin
                 currentStep++;
                 var categoryId = GetCategoryId(Session.Category);
                 var countryId = GetCountryId(Session.Country);
-                var country1 = countryId.SplitFirst("?");
-                var countryQuery = GetCountryId(Session.Country);
-                var billingCode = countryQuery.SplitLast("billing_country_cd=", false);
-                countryQuery = StringHelper.GetBetween(countryQuery, "billing_country_cd=", "&");
-                Session.Cfg.PhoneFormat = countryQuery;
+                var countryUrl = countryId.SplitFirst("?");
+                var billingCode = countryId.SplitLast("billing_country_cd=", false);
+                Session.Cfg.PhoneFormat = StringHelper.GetBetween(countryId, "billing_country_cd=", "&");
                 Session.Cfg.FilterPhoneInitial = billingCode;
                 currentStep = 3;
-                var url = $"{country1}{UrlUtama}/sections/{categoryId}";
+                var url = $"{countryUrl}{UrlUtama}/sections/{categoryId}";
                 currentStep = 4;
                 if (this.Browser != null)
                 {

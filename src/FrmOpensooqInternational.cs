@@ -153,12 +153,12 @@ namespace Obsalin
 			{
 				line = 1;
 				var basedir = string.Concat(new string[] { App.PathSessions, Account.Code, Module1.SERT("揳", 1604084702), Account.Id, Module1.SERT("㗜", 122107264) });
-				var opensoqid = GetCategoryId(Session.Category);
-				var opensoqcountryid = GetCountryId(Session.Country);
-				opensoqcountryid = opensoqcountryid.SplitFirst(Module1.SERT("㼍", 249315185), false);
-				if (string.IsNullOrEmpty(opensoqcountryid)) opensoqcountryid = Module1.SERT("", 1576578210);
-				if (string.IsNullOrEmpty(opensoqid)) opensoqid = Module1.SERT("", 869947750);
-				var url = (opensoqcountryid + UrlUtama + Module1.SERT("ꄵ", 974102810) + opensoqid);
+				var categoryId = GetCategoryId(Session.Category);
+				var countryUrl = GetCountryId(Session.Country);
+				countryUrl = countryUrl.SplitFirst(Module1.SERT("㼍", 249315185), false);
+				if (string.IsNullOrEmpty(countryUrl)) countryUrl = Module1.SERT("", 1576578210);
+				if (string.IsNullOrEmpty(categoryId)) categoryId = Module1.SERT("", 869947750);
+				var url = countryUrl + UrlUtama + Module1.SERT("ꄵ", 974102810) + categoryId;
 				var conf = new ObsalinBrowserConfig
 				{ 
 					IsDefaultImageDetection = true,
