@@ -56,9 +56,9 @@ namespace Obsalin
                     }
 
                     step = 8;
-                    var Limit = await Driver.FindElementSafe("ul.contact-info", true);
+                    var listElement = await Driver.FindElementSafe("ul.contact-info", true);
                     var nextPage = await Driver.FindElementSafe(".pagination-wrapper ol li.next", true);
-                    if (Limit == null && nextPage == null)
+                    if (listElement == null && nextPage == null)
                     {
                         step = 9;
                         Session.IsStopScroll = true;
@@ -84,9 +84,9 @@ namespace Obsalin
                         return;
                     }
                     step = 12;
-                    if (Limit != null)
+                    if (listElement != null)
                     {
-                        await Limit.ScrollIntoViewIfNeededAsync();
+                        await listElement.ScrollIntoViewIfNeededAsync();
                     }
                     if (nextPage != null)
                     {
