@@ -13,8 +13,8 @@ namespace Obsalin
 		public AppPlugin(Account account, object frmMenu)
 		{
 			Account = account;
-			FrmPlugin = new FrmOpensooqInternational(account, (dynamic)frmMenu);
-			FrmTemplate = new FrmTemplate(account, (dynamic)frmMenu, FrmPlugin);
+			FrmPlugin = new FrmOpensooqInternational(account, frmMenu);
+			FrmTemplate = new FrmTemplate(account, frmMenu, FrmPlugin);
 		}
 		public string Name()
 		{

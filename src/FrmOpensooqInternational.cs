@@ -71,7 +71,7 @@ namespace Obsalin
 		public FrmOpensooqInternational(Account account, object frmMenu)
 		{
 			InitializeComponent();
-			InitForm(account, (dynamic)frmMenu);
+			InitForm(account, frmMenu);
 		}
 
 		private void BtnProses_Click(object sender, EventArgs e)
@@ -81,18 +81,18 @@ namespace Obsalin
 			else
 			{
 				StopScrape();
-				AddLog(Sunny.UI.BaseConfig<CT>.Current.StopByUser, Module1.SERT("댏댨댠댩", 169784134), true);
+				AddLog(BaseConfig<CT>.Current.StopByUser, Module1.SERT("댏댨댠댩", 169784134), true);
 			}
 		}
 		private void BtnContinue_Click(object sender, EventArgs e) => Invoke(new Action(() => { TryContinue(); }));
 		private void BtnExportToExcel_Click(object sender, EventArgs e) => Result.ExportData(Module1.SERT("", 417414540));
-		private void BtnActions_Click(object sender, EventArgs e) => (BtnActions as Control).ShowContextMenuStrip(MnActions, 0, (BtnActions as Control).Height);
+		private void BtnActions_Click(object sender, EventArgs e) => BtnActions.ShowContextMenuStrip(MnActions, 0, BtnActions.Height);
 		private void MnTest_Click(object sender, EventArgs e) { }
 		private void LimitResults_KeyDown(object sender, KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.Enter)
 			{
-				(e).Handled = true;
+				e.Handled = true;
 				BtnProses_Click(this, e);
 			}
 		}

@@ -12,10 +12,9 @@ internal class Module1
 		if (Assembly.GetExecutingAssembly().FullName == Assembly.GetCallingAssembly().FullName)
 		{
 			StringBuilder builder = new StringBuilder();
-			string source = text;
-			for (int index = 0; index < source.Length; index++)
+			for (int index = 0; index < text.Length; index++)
 			{
-				char current = source[index];
+				char current = text[index];
 				// The cast keeps the low 16 bits, so applying the same key twice restores the
 				// original text.
 				builder.Append((char)(current ^ key));
