@@ -26,17 +26,17 @@ namespace Obsalin
             this.LblInterval = new UILabel { Location = new Point(10, 246), AutoSize = true, Font = new Font(Font, FontStyle.Bold) };
             this.LblIntervalList = new UILabel { Location = new Point(20, 276), AutoSize = true };
             this.IntervalListMin = new UITextBox { Location = new Point(170, 272), Width = 50 };
-            this.uiLabel11 = new UILabel { Location = new Point(226, 276), AutoSize = true, Text = "-" };
+            this.LblIntervalListTo = new UILabel { Location = new Point(226, 276), AutoSize = true, Text = "-" };
             this.IntervalListMax = new UITextBox { Location = new Point(242, 272), Width = 50 };
             this.LblSecond1 = new UILabel { Location = new Point(298, 276), AutoSize = true };
             this.LblIntervalNextPage = new UILabel { Location = new Point(20, 306), AutoSize = true };
             this.IntervalNextPageMin = new UITextBox { Location = new Point(170, 302), Width = 50 };
-            this.uiLabel7 = new UILabel { Location = new Point(226, 306), AutoSize = true, Text = "-" };
+            this.LblIntervalNextPageTo = new UILabel { Location = new Point(226, 306), AutoSize = true, Text = "-" };
             this.IntervalNextPageMax = new UITextBox { Location = new Point(242, 302), Width = 50 };
             this.LblSecond2 = new UILabel { Location = new Point(298, 306), AutoSize = true };
             this.LblIntervalDetail = new UILabel { Location = new Point(20, 336), AutoSize = true };
             this.IntervalDetailMin = new UITextBox { Location = new Point(170, 332), Width = 50 };
-            this.uiLabel1 = new UILabel { Location = new Point(226, 336), AutoSize = true, Text = "-" };
+            this.LblIntervalDetailTo = new UILabel { Location = new Point(226, 336), AutoSize = true, Text = "-" };
             this.IntervalDetailMax = new UITextBox { Location = new Point(242, 332), Width = 50 };
             this.LblSecond3 = new UILabel { Location = new Point(298, 336), AutoSize = true };
             this.BtnReset = new UISymbolButton { Location = new Point(20, 372), Size = new Size(160, 28) };
@@ -48,9 +48,9 @@ namespace Obsalin
             {
                 this.LblLogin, this.LblUsername, this.Username, this.LblPassword, this.Password, this.LblOptions, this.IsSaveOnlyHasPhone,
                 this.LblPhoneFormat, this.PhoneFormat, this.LblFilterPhoneInitial, this.FilterPhoneInitial, this.FilterPhoneInitialInfo,
-                this.LblInterval, this.LblIntervalList, this.IntervalListMin, this.uiLabel11, this.IntervalListMax, this.LblSecond1,
-                this.LblIntervalNextPage, this.IntervalNextPageMin, this.uiLabel7, this.IntervalNextPageMax, this.LblSecond2,
-                this.LblIntervalDetail, this.IntervalDetailMin, this.uiLabel1, this.IntervalDetailMax, this.LblSecond3, this.BtnReset
+                this.LblInterval, this.LblIntervalList, this.IntervalListMin, this.LblIntervalListTo, this.IntervalListMax, this.LblSecond1,
+                this.LblIntervalNextPage, this.IntervalNextPageMin, this.LblIntervalNextPageTo, this.IntervalNextPageMax, this.LblSecond2,
+                this.LblIntervalDetail, this.IntervalDetailMin, this.LblIntervalDetailTo, this.IntervalDetailMax, this.LblSecond3, this.BtnReset
             });
             this.TabFilters.Controls.AddRange(new Control[] { this.LblFilterUrls, this.FilterUrls });
             this.Tab1.TabPages.AddRange(new[] { this.TabOptions, this.TabFilters });
